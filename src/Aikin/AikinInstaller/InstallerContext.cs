@@ -282,6 +282,7 @@ namespace DorneRix.Aikin.AikinInstaller
                                 prereqInstallInfoDialog.BringToFront();
                                 prereqInstallInfoDialog.TopMost = true;
                             }
+                            SetupManager.VSTOInstallFinished += ClosePrereqInstallInfoHandler;
                             ret = (int)SetupManager.InstallPrerequisite(listWillInstalled);
 
                             // need to close this dialog handler in case it has not been closed. This could happen when there are file permission issue.
