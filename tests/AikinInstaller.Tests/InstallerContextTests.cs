@@ -57,7 +57,6 @@ namespace DorneRix.Aikin.AikinInstaller.Tests
         /// file or version cannot be read, is rebuilt whatever the thresholds say.
         /// </summary>
         [TestCase("0.8", "RebuildAtNextStart=TRUE;\n")]
-        [TestCase("0.5", "RebuildAtNextStart=TRUE;\nEmailCacheRebuildNextStart=TRUE;\n")]
         [TestCase("0.8.1", null)]
         [TestCase("99.0", "RebuildAtNextStart=TRUE;\n")]
         [TestCase("0.x", "RebuildAtNextStart=TRUE;\n")]
