@@ -58,9 +58,8 @@ namespace DorneRix.Aikin.AikinInstaller.Tests
 
         public string Home => Path.Combine(Root, "home");
         public string DataPath => Path.Combine(Home, "AikinData");
-        public string DbFile => Path.Combine(DataPath, "AikinDb_" + Environment.UserName + "Obj.dat");
+        public string DbFile => DbFileIn(Home);
         public string SettingsFile => Path.Combine(Root, "work", "SetupFiles", "InstallSettings.inf");
-        public string TraceFile => Path.Combine(Root, "tmp", "AikinSetupTrace.log");
 
         public string StubLog => File.Exists(Path.Combine(Root, "stubs.log")) ? File.ReadAllText(Path.Combine(Root, "stubs.log")) : "";
 
@@ -142,6 +141,11 @@ namespace DorneRix.Aikin.AikinInstaller.Tests
             Directory.Delete(Root, true);
         }
 
+        static string DbFileIn(string documents)
+        {
+            return Path.Combine(documents, "AikinData", "AikinDb_" + Environment.UserName + "Obj.dat");
+        }
+
         /// <summary>
         /// Writes a database info file: a bool, the user, and the version unless it is null.
         /// </summary>
@@ -192,7 +196,7 @@ namespace DorneRix.Aikin.AikinInstaller.Tests
                 string gate = null;
                 if (args.Contains("busy-gate"))
                 {
-                    gate = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "AikinData", "AikinDb_" + Environment.UserName + "Obj.dat");
+                    gate = DbFileIn(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
                     Directory.CreateDirectory(Path.GetDirectoryName(gate));
                     Process.Start("mkfifo", gate).WaitForExit();
                 }
