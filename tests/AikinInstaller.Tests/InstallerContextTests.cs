@@ -38,7 +38,7 @@ namespace DorneRix.Aikin.AikinInstaller.Tests
             run.Run(DotNet4, SqlExpress, Vsto, "busy-gate");
 
             Assert.That(run.Output, Does.Contain("Starting Aikin installation"));
-            Assert.That(run.StubLogWith("msiexec /i"), Does.Contain("msiexec /i " + run.Root + "/work\\SetupFiles\\Aikin.msi"));
+            Assert.That(run.StubLogWith("msiexec /i"), Does.Contain("msiexec /i " + run.Root + "/work\\SetupFiles\\Aikin.msi"), run.Output);
         }
 
         [Test]

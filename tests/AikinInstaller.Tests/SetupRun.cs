@@ -180,8 +180,8 @@ namespace DorneRix.Aikin.AikinInstaller.Tests
             string[] values;
 
             /// <summary>
-            /// "busy-gate" makes the database info file a pipe that is fed only once the first
-            /// form, the busy notice, has shown, so that setup waits for it.
+            /// "busy-gate" makes the database info file a pipe that another process feeds only
+            /// once the first form, the busy notice, has shown, so that setup waits for it.
             /// </summary>
             public void Prepare(string[] args)
             {
@@ -193,15 +193,18 @@ namespace DorneRix.Aikin.AikinInstaller.Tests
                         key.SetValue(parts[1], int.TryParse(parts[2], out int number) ? (object)number : parts[2]);
                 }
 
-                string gate = null;
+                ProcessStartInfo feed = null;
                 if (args.Contains("busy-gate"))
                 {
-                    gate = DbFileIn(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
+                    string gate = DbFileIn(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
+                    string record = Path.GetTempFileName();
+                    WriteDb(record, "1.0");
                     Directory.CreateDirectory(Path.GetDirectoryName(gate));
                     Process.Start("mkfifo", gate).WaitForExit();
+                    feed = new ProcessStartInfo("cp", record + " " + gate) { UseShellExecute = false };
                 }
                 Queue<string> answers = new Queue<string>(args.Where(a => !a.Contains("|") && a != "busy-gate"));
-                new Thread(() => Answer(answers, gate)) { IsBackground = true }.Start();
+                new Thread(() => Answer(answers, feed)) { IsBackground = true }.Start();
             }
 
             public void ReportLeft()
@@ -223,7 +226,7 @@ namespace DorneRix.Aikin.AikinInstaller.Tests
         /// Prints each form as it shows and clicks the button whose text is the next answer, or OK
         /// on a modal form that has no such button.
         /// </summary>
-        static void Answer(Queue<string> answers, string gate)
+        static void Answer(Queue<string> answers, ProcessStartInfo feed)
         {
             HashSet<Form> shown = new HashSet<Form>();
             while (true)
@@ -244,10 +247,10 @@ namespace DorneRix.Aikin.AikinInstaller.Tests
                     List<Control> controls = All(form).ToList();
                     FieldInfo messageBoxText = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                     Console.WriteLine(form.Text + ": " + messageBoxText?.GetValue(form) + string.Join(" | ", controls.Select(c => c.Text)));
-                    if (gate != null)
+                    if (feed != null)
                     {
-                        WriteDb(gate, "1.0");
-                        gate = null;
+                        Process.Start(feed);
+                        feed = null;
                     }
 
                     List<Button> buttons = controls.OfType<Button>().Where(b => b.Visible).ToList();
