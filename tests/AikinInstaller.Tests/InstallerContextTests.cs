@@ -20,6 +20,14 @@ namespace DorneRix.Aikin.AikinInstaller.Tests
 
         SetupRun run;
 
+        /// <summary>
+        /// The line by which the child reports that the key of a registry value is still there.
+        /// </summary>
+        static string Left(string value)
+        {
+            return "left: " + value.Split('|')[0];
+        }
+
         [SetUp]
         public void SetUp()
         {
@@ -157,7 +165,7 @@ namespace DorneRix.Aikin.AikinInstaller.Tests
 
             Assert.That(run.StubLog, Is.EqualTo("msiexec /uninstall {15B0005C-A0B2-4B96-96E9-9817592A9600} /qb\n"));
             Assert.That(run.Output, Does.Contain(message));
-            Assert.That(run.Output, Does.Contain("left: " + AikinInstalled.Split('|')[0]).And.Not.Contains("left: " + Addin.Split('|')[0]).And.Not.Contains("left: " + AddinUser.Split('|')[0]));
+            Assert.That(run.Output, Does.Contain(Left(AikinInstalled)).And.Not.Contains(Left(Addin)).And.Not.Contains(Left(AddinUser)));
         }
 
         [Test]
@@ -168,7 +176,7 @@ namespace DorneRix.Aikin.AikinInstaller.Tests
             run.Run(DotNet4, SqlExpress, Vsto, AddinWow, AddinUser, "Uninstall");
 
             Assert.That(run.StubLog, Is.EqualTo("cmd /C rundll32 dfshim CleanOnlineAppCache\n"));
-            Assert.That(run.Output, Does.Contain("Outlook Add-in was uninstalled Successfully.").And.Not.Contains("left: " + AddinWow.Split('|')[0]).And.Not.Contains("left: " + AddinUser.Split('|')[0]));
+            Assert.That(run.Output, Does.Contain("Outlook Add-in was uninstalled Successfully.").And.Not.Contains(Left(AddinWow)).And.Not.Contains(Left(AddinUser)));
             Assert.That(File.Exists(Path.Combine(run.DataPath, "REMADDIN.akn")));
         }
 

@@ -209,10 +209,10 @@ namespace DorneRix.Aikin.AikinInstaller.Tests
 
             public void ReportLeft()
             {
-                foreach (string value in values)
-                    using (RegistryKey key = Key(value.Split('|')[0], false))
+                foreach (string path in values.Select(v => v.Split('|')[0]))
+                    using (RegistryKey key = Key(path, false))
                         if (key != null)
-                            Console.WriteLine("left: " + value.Split('|')[0]);
+                            Console.WriteLine("left: " + path);
             }
         }
 
