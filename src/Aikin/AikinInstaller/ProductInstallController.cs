@@ -37,6 +37,7 @@ namespace DorneRix.Aikin.AikinInstaller
             {
                 CreateHandle();
             }
+            cancelBusyOperationFrom = false;
             base.Invoke((MethodInvoker)(() =>
             {
                 if (busyWithOperationFrm == null)
@@ -45,8 +46,7 @@ namespace DorneRix.Aikin.AikinInstaller
                     // StartBusyWithOperationForm.
                     System.Threading.Thread.Sleep(TimeSpan.FromSeconds(1));
 
-                    // Once CloseBusyWithOperationForm has run, this flag is never reset, so later
-                    // Start calls show nothing.
+                    // A Close that has run since this Start was called cancels the form.
                     if (!cancelBusyOperationFrom)
                     {
                         busyWithOperationFrm = new BusyWithOperationForm(caption, message);
@@ -70,8 +70,8 @@ namespace DorneRix.Aikin.AikinInstaller
             {
                 base.Invoke((MethodInvoker)(() =>
                 {
-                    // Setting the flag even when no busy form is open stops any later Start call
-                    // from opening one.
+                    // Setting the flag even when no busy form is open stops a Start call that is
+                    // still pending from opening one.
                     cancelBusyOperationFrom = true;
                     if (busyWithOperationFrm != null && !busyWithOperationFrm.IsDisposed)
                     {
