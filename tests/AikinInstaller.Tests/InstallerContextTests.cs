@@ -196,9 +196,9 @@ namespace DorneRix.Aikin.AikinInstaller.Tests
         [Test]
         public void UnexpectedErrorShowsGenericMessageWithDetail()
         {
-            run.Run(DotNet4, SqlExpress, Vsto, Addin, "Uninstall");
+            run.Run(DotNet4, SqlExpress, Vsto, AikinInstalled, Addin, Addin.Replace("OutlookAddIn|", @"OutlookAddIn\Sub|"), "Uninstall");
 
-            Assert.That(run.Output, Does.Contain(Strings.GenericErrorMessage + " Detailed Message: Could not find a part of the path"));
+            Assert.That(run.Output, Does.Contain(Strings.GenericErrorMessage + " Detailed Message: Registry key has subkeys"));
         }
     }
 }

@@ -82,6 +82,8 @@ namespace DorneRix.Aikin.AikinInstaller
                         catch (Exception ex)
                         {
                             GlobalFileOperations.TraceException(ex, "Installation - Read from info object", "Error trying to read from the file:" + infoObjectFile);
+                            if (binFile != null)
+                                binFile.Close();
                             // After a read failure dbVersionString stays empty, so hasDB stays
                             // false and the threshold checks below are skipped.
                             rebuild = true;
@@ -328,6 +330,7 @@ namespace DorneRix.Aikin.AikinInstaller
                     if (aikinRegKey != null)
                     {
                         aikinInstallPath = (String)aikinRegKey.GetValue("installPath");
+                        aikinRegKey.Close();
                     }
                     if (!String.IsNullOrEmpty(aikinInstallPath))
                     {
@@ -338,6 +341,7 @@ namespace DorneRix.Aikin.AikinInstaller
                     if (aikinRegKeyCU != null)
                     {
                         aikinInstallPath = (String)aikinRegKeyCU.GetValue("installPath");
+                        aikinRegKeyCU.Close();
                     }
                     if (!String.IsNullOrEmpty(aikinInstallPath))
                     {
@@ -350,6 +354,7 @@ namespace DorneRix.Aikin.AikinInstaller
                     if (outlookAddin != null)
                     {
                         String outlookAddinPath = (String)outlookAddin.GetValue("Manifest");
+                        outlookAddin.Close();
 
                         if (!String.IsNullOrEmpty(outlookAddinPath))
                             outlookAddinInstalled = true;
@@ -360,6 +365,7 @@ namespace DorneRix.Aikin.AikinInstaller
                         if (outlookAddin != null)
                         {
                             String outlookAddinPath = (String)outlookAddin.GetValue("Manifest");
+                            outlookAddin.Close();
 
                             if (!String.IsNullOrEmpty(outlookAddinPath))
                                 outlookAddinInstalled = true;
@@ -505,10 +511,10 @@ namespace DorneRix.Aikin.AikinInstaller
                                     // finished dialog can appear before it completes.
                                     proc.Start();
 
-                                    // File.Create throws if the AikinData folder does not exist,
-                                    // and the outer catch reports it.
+                                    // The AikinData folder is created first when it does not exist.
+                                    System.IO.Directory.CreateDirectory(akinDataPath);
                                     if (!File.Exists(akinDataPath + "\\" + RemoveAddinFileName))
-                                        File.Create(akinDataPath + "\\" + RemoveAddinFileName);
+                                        File.Create(akinDataPath + "\\" + RemoveAddinFileName).Close();
                                     new FinishedDialog("Outlook addin uninstallation", "Outlook Add-in was uninstalled Successfully.", true);
                                     return;
                                 }
@@ -579,6 +585,7 @@ namespace DorneRix.Aikin.AikinInstaller
                     // handle is closed first.
                     addinRegKey.DeleteSubKey("DorneRix.Aikin.OutlookAddIn");
                 }
+                addinRegKey.Close();
             }
 
             addinRegKey = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Office\\Outlook\\Addins", true);
@@ -590,6 +597,7 @@ namespace DorneRix.Aikin.AikinInstaller
                     addinKey.Close();
                     addinRegKey.DeleteSubKey("DorneRix.Aikin.OutlookAddIn");
                 }
+                addinRegKey.Close();
             }
 
             addinRegKey = Registry.LocalMachine.OpenSubKey("Software\\Wow6432Node\\Microsoft\\Office\\Outlook\\Addins", true);
@@ -601,6 +609,7 @@ namespace DorneRix.Aikin.AikinInstaller
                     addinKey.Close();
                     addinRegKey.DeleteSubKey("DorneRix.Aikin.OutlookAddIn");
                 }
+                addinRegKey.Close();
             }
 
             addinRegKey = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Office\\Outlook\\Addins", true);
@@ -612,6 +621,7 @@ namespace DorneRix.Aikin.AikinInstaller
                     addinKey.Close();
                     addinRegKey.DeleteSubKey("DorneRix.Aikin.OutlookAddIn");
                 }
+                addinRegKey.Close();
             }
         }
 
