@@ -78,8 +78,8 @@ namespace DorneRix.Akin.AkinInstaller {
 
                         //Retrieve Akin access DB schema version
                         try {
-                            // Streams are closed only on success. If a read throws, they stay open
-                            // until finalized, and only the rebuild flag records the failure.
+                            // If a read throws, the catch closes the file and the rebuild flag
+                            // records the failure.
                             fs = new FileStream(infoObjPath, FileMode.Open, FileAccess.Read);
                             br = new BinaryReader(fs);
 
@@ -95,6 +95,9 @@ namespace DorneRix.Akin.AkinInstaller {
                         }
                         catch (System.Exception err) {
                             GlobalFileOperations.TraceException(err, "Installation - Read from info object", "Error trying to read from the file:" + infoObjPath, true);
+                            if (fs != null) {
+                                fs.Close();
+                            }
                             RebuildAtNextStart = true;
                         }
 
@@ -340,6 +343,7 @@ namespace DorneRix.Akin.AkinInstaller {
 
                     if (Key != null) {
                         installPath = (String)Key.GetValue("installPath");
+                        Key.Close();
                     }
 
                     if (!string.IsNullOrEmpty(installPath)) {
@@ -351,6 +355,7 @@ namespace DorneRix.Akin.AkinInstaller {
                     // case.
                     if (Key64 != null) {
                         installPath = (String)Key64.GetValue("installPath");
+                        Key64.Close();
                     }
 
                     if (!string.IsNullOrEmpty(installPath)) {
@@ -364,6 +369,7 @@ namespace DorneRix.Akin.AkinInstaller {
 
                     if (key3 != null) {
                         string manifestPath = (String)key3.GetValue("Manifest");
+                        key3.Close();
                         if (!string.IsNullOrEmpty(manifestPath)) {
                             isAddInInstalled = true;
                         }
@@ -376,6 +382,7 @@ namespace DorneRix.Akin.AkinInstaller {
 
                         if (key3 != null) {
                             string manifestPath = (String)key3.GetValue("Manifest");
+                            key3.Close();
                             if (!string.IsNullOrEmpty(manifestPath)) {
                                 isAddInInstalled = true;
                             }
@@ -486,11 +493,11 @@ namespace DorneRix.Akin.AkinInstaller {
                                 // after the success dialog appears.
                                 cachcleanup.Start();
                                 
-                                // This marker is created only when the add-in alone is removed. It
-                                // assumes the data directory exists, otherwise File.Create throws.
-                                // The returned stream is left open.
+                                // This marker is created only when the add-in alone is removed. The
+                                // data directory is created first when it does not exist.
+                                Directory.CreateDirectory(akinWorkingDirectory);
                                 if (!File.Exists(akinWorkingDirectory + @"\" + RemoveAddinFileName)) {
-                                    File.Create(akinWorkingDirectory + @"\" + RemoveAddinFileName);
+                                    File.Create(akinWorkingDirectory + @"\" + RemoveAddinFileName).Close();
                                 }
                                 FinishedDialog fd1 = new FinishedDialog("Outlook addin uninstallation", "Outlook Add-in was uninstalled Successfully.", true);
                                 return;
@@ -572,6 +579,7 @@ namespace DorneRix.Akin.AkinInstaller {
                     key2.Close();
                     key1.DeleteSubKey("DorneRix.Akin.OutlookAddIn");
                 }
+                key1.Close();
             }
 
             key1 = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Office\\Outlook\\Addins", true);
@@ -583,6 +591,7 @@ namespace DorneRix.Akin.AkinInstaller {
                     key2.Close();
                     key1.DeleteSubKey("DorneRix.Akin.OutlookAddIn");
                 }
+                key1.Close();
             }
 
             key1 = Registry.LocalMachine.OpenSubKey("Software\\Wow6432Node\\Microsoft\\Office\\Outlook\\Addins", true);
@@ -594,6 +603,7 @@ namespace DorneRix.Akin.AkinInstaller {
                     key2.Close();
                     key1.DeleteSubKey("DorneRix.Akin.OutlookAddIn");
                 }
+                key1.Close();
             }
 
             key1 = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Office\\Outlook\\Addins", true);
@@ -605,6 +615,7 @@ namespace DorneRix.Akin.AkinInstaller {
                     key2.Close();
                     key1.DeleteSubKey("DorneRix.Akin.OutlookAddIn");
                 }
+                key1.Close();
             }
         }
 
