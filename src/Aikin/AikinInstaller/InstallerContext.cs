@@ -18,7 +18,7 @@ namespace DorneRix.Aikin.AikinInstaller
     /// </summary>
     public class InstallerContext : ApplicationContext
     {
-        const string AkinDataDirName = "AikinData";
+        internal const string AkinDataDirName = "AikinData";
         const string RemoveAddinFileName = "REMADDIN.akn";
         InstallationInfoForm prereqInstallInfoDialog;
 

@@ -22,8 +22,6 @@ namespace DorneRix.Aikin.AikinInstaller
             DBFileAccessError = -8
         }
 
-        const string AkinDataDirName = "AikinData";
-
         /// <summary>
         /// Raised on the installing thread once the VSTO runtime installer has exited.
         /// </summary>
@@ -99,7 +97,7 @@ namespace DorneRix.Aikin.AikinInstaller
                 {
                     try
                     {
-                        Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\" + AkinDataDirName);
+                        Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\" + InstallerContext.AkinDataDirName);
                     }
                     catch (IOException)
                     {
