@@ -7,9 +7,9 @@ using System.Windows.Forms;
 namespace DorneRix.Aikin.AikinInstaller
 {
     /// <summary>
-    /// Downloads the installer of one prerequisite each time it is shown. Done closes it with
-    /// ReturnValue 0 and OK; Cancel or the close box leave ReturnValue nonzero with Cancel; a
-    /// failed download leaves it nonzero with Abort and sets downloadError.
+    /// Downloads the installer of one prerequisite each time it is shown. A finished download
+    /// closes it with ReturnValue 0 and OK; Cancel or the close box leave ReturnValue nonzero
+    /// with Cancel; a failed download leaves it nonzero with Abort and sets downloadError.
     /// </summary>
     public partial class DownloadStatusDialog : Form
     {
