@@ -18,7 +18,7 @@ namespace DorneRix.Aikin.AikinInstaller
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PreInstallDialog));
             this.label1 = new System.Windows.Forms.Label();
             this.btnInstall = new System.Windows.Forms.Button();
-            this.btnCanccel = new System.Windows.Forms.Button();
+            this.btnCancel = new System.Windows.Forms.Button();
             this.rtbItems = new System.Windows.Forms.RichTextBox();
             this.label2 = new System.Windows.Forms.Label();
             this.label3 = new System.Windows.Forms.Label();
@@ -54,19 +54,19 @@ namespace DorneRix.Aikin.AikinInstaller
             this.btnInstall.UseVisualStyleBackColor = false;
             this.btnInstall.Click += new System.EventHandler(this.btnInstall_Click);
             // 
-            // btnCanccel
+            // btnCancel
             // 
-            this.btnCanccel.BackColor = System.Drawing.Color.FromArgb(244, 244, 244);
-            this.btnCanccel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.btnCanccel.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnCanccel.Font = new System.Drawing.Font("Microsoft Sans Serif", 11F);
-            this.btnCanccel.Location = new System.Drawing.Point(304, 17);
-            this.btnCanccel.Name = "btnCanccel";
-            this.btnCanccel.Size = new System.Drawing.Size(161, 36);
-            this.btnCanccel.TabIndex = 3;
-            this.btnCanccel.Text = "&Cancel Installation";
-            this.btnCanccel.UseVisualStyleBackColor = false;
-            this.btnCanccel.Click += new System.EventHandler(this.btnCancel_Click);
+            this.btnCancel.BackColor = System.Drawing.Color.FromArgb(244, 244, 244);
+            this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.btnCancel.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.btnCancel.Font = new System.Drawing.Font("Microsoft Sans Serif", 11F);
+            this.btnCancel.Location = new System.Drawing.Point(304, 17);
+            this.btnCancel.Name = "btnCancel";
+            this.btnCancel.Size = new System.Drawing.Size(161, 36);
+            this.btnCancel.TabIndex = 3;
+            this.btnCancel.Text = "&Cancel Installation";
+            this.btnCancel.UseVisualStyleBackColor = false;
+            this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
             // 
             // rtbItems
             // 
@@ -122,7 +122,7 @@ namespace DorneRix.Aikin.AikinInstaller
             // 
             this.panel2.BackColor = System.Drawing.Color.White;
             this.panel2.Controls.Add(this.btnInstall);
-            this.panel2.Controls.Add(this.btnCanccel);
+            this.panel2.Controls.Add(this.btnCancel);
             this.panel2.Location = new System.Drawing.Point(-1, 289);
             this.panel2.Name = "panel2";
             this.panel2.Size = new System.Drawing.Size(567, 66);
@@ -156,7 +156,7 @@ namespace DorneRix.Aikin.AikinInstaller
 
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Button btnInstall;
-        private System.Windows.Forms.Button btnCanccel;
+        private System.Windows.Forms.Button btnCancel;
         private System.Windows.Forms.RichTextBox rtbItems;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Label label3;
