@@ -12,7 +12,7 @@ namespace DorneRix.Aikin.AikinInstaller
     public class ProductInstallController:Form
     {
         private BusyWithOperationForm busyWithOperationFrm = null;
-        private bool cancelBusyOperationFrom = false;
+        private bool cancelBusyOperationForm = false;
 
         private static ProductInstallController instance;
         public static ProductInstallController Instance
@@ -37,7 +37,7 @@ namespace DorneRix.Aikin.AikinInstaller
             {
                 CreateHandle();
             }
-            cancelBusyOperationFrom = false;
+            cancelBusyOperationForm = false;
             base.Invoke((MethodInvoker)(() =>
             {
                 if (busyWithOperationFrm == null)
@@ -47,7 +47,7 @@ namespace DorneRix.Aikin.AikinInstaller
                     System.Threading.Thread.Sleep(TimeSpan.FromSeconds(1));
 
                     // A Close that has run since this Start was called cancels the form.
-                    if (!cancelBusyOperationFrom)
+                    if (!cancelBusyOperationForm)
                     {
                         busyWithOperationFrm = new BusyWithOperationForm(caption, message);
                         base.Enabled = false;
@@ -72,7 +72,7 @@ namespace DorneRix.Aikin.AikinInstaller
                 {
                     // Setting the flag even when no busy form is open stops a Start call that is
                     // still pending from opening one.
-                    cancelBusyOperationFrom = true;
+                    cancelBusyOperationForm = true;
                     if (busyWithOperationFrm != null && !busyWithOperationFrm.IsDisposed)
                     {
                         busyWithOperationFrm.Close();
