@@ -126,10 +126,10 @@ namespace DorneRix.Aikin.AikinInstaller
                     if (File.Exists(".\\SetupFiles\\InstallSettings.inf")) //rebuild threshold value
                     {
                         FileStream f = File.OpenRead(".\\SetupFiles\\InstallSettings.inf");
-                        StreamReader wrtr = new StreamReader(f);
+                        StreamReader reader = new StreamReader(f);
 
                         string s;
-                        while ((s = wrtr.ReadLine()) != null)
+                        while ((s = reader.ReadLine()) != null)
                         {
                             // IndexOf == 0 means the line starts with the key, so
                             // "EMAILCACHEREBUILD=" lines never match here.
@@ -181,7 +181,7 @@ namespace DorneRix.Aikin.AikinInstaller
                                     emailCacheRebuild = true;
                             }
                         }
-                        wrtr.Close();
+                        reader.Close();
                         f.Close();
                     }
                 }
@@ -417,9 +417,9 @@ namespace DorneRix.Aikin.AikinInstaller
 
                                 if (IsProcessRunning(@"OUTLOOK"))
                                 {
-                                    DialogResult killO = MessageBox.Show("In order to uninstall Aikin we need to stop Outlook. Would you like us to stop Outlook?", "Stop Outlook", MessageBoxButtons.YesNo);
+                                    DialogResult killOutlook = MessageBox.Show("In order to uninstall Aikin we need to stop Outlook. Would you like us to stop Outlook?", "Stop Outlook", MessageBoxButtons.YesNo);
 
-                                    if (killO == DialogResult.Yes)
+                                    if (killOutlook == DialogResult.Yes)
                                     {
                                         KillProcess(@"OUTLOOK");
                                         System.Threading.Thread.Sleep(TimeSpan.FromSeconds(2));
@@ -458,8 +458,8 @@ namespace DorneRix.Aikin.AikinInstaller
                                 {
                                     if (IsProcessRunning("Aikin"))
                                     {
-                                        DialogResult outlookRunning = MessageBox.Show("In order to uninstall the Add-in we need to stop Aikin first. Would you like us to stop Aikin?", "Stop Aikin", MessageBoxButtons.YesNo);
-                                        if (outlookRunning == DialogResult.Yes)
+                                        DialogResult killAikin = MessageBox.Show("In order to uninstall the Add-in we need to stop Aikin first. Would you like us to stop Aikin?", "Stop Aikin", MessageBoxButtons.YesNo);
+                                        if (killAikin == DialogResult.Yes)
                                         {
                                             KillProcess("Aikin");
                                             System.Threading.Thread.Sleep(TimeSpan.FromSeconds(5));
@@ -473,9 +473,9 @@ namespace DorneRix.Aikin.AikinInstaller
 
                                     if (IsProcessRunning(@"OUTLOOK"))
                                     {
-                                        DialogResult killO = MessageBox.Show("In order to uninstall Outlook addin we need to stop Outlook. Would you like us to stop Outlook?", "Stop Outlook", MessageBoxButtons.YesNo);
+                                        DialogResult killOutlook = MessageBox.Show("In order to uninstall Outlook addin we need to stop Outlook. Would you like us to stop Outlook?", "Stop Outlook", MessageBoxButtons.YesNo);
 
-                                        if (killO == DialogResult.Yes)
+                                        if (killOutlook == DialogResult.Yes)
                                         {
                                             KillProcess(@"OUTLOOK");
                                             System.Threading.Thread.Sleep(TimeSpan.FromSeconds(2));
@@ -537,15 +537,15 @@ namespace DorneRix.Aikin.AikinInstaller
                         System.IO.Directory.CreateDirectory(akinDataPath);
                     }
                     // FileMode.Create replaces any earlier instructions file.
-                    FileStream objFile = new FileStream(akinDataPath + "\\InitializationInstructions.akn", FileMode.Create, FileAccess.Write);
-                    StreamWriter binWriter = new StreamWriter(objFile);
-                    binWriter.WriteLine("RebuildAtNextStart=TRUE;");
+                    FileStream instructionsFile = new FileStream(akinDataPath + "\\InitializationInstructions.akn", FileMode.Create, FileAccess.Write);
+                    StreamWriter instructionsWriter = new StreamWriter(instructionsFile);
+                    instructionsWriter.WriteLine("RebuildAtNextStart=TRUE;");
                     if (emailCacheRebuild)
                     {
-                        binWriter.WriteLine("EmailCacheRebuildNextStart=TRUE;");
+                        instructionsWriter.WriteLine("EmailCacheRebuildNextStart=TRUE;");
                     }
-                    binWriter.Close();
-                    objFile.Close();
+                    instructionsWriter.Close();
+                    instructionsFile.Close();
                 }
 
                 // check whether this is uninstall
