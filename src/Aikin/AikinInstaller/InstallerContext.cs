@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.IO;
-using DorneRix.Aikin.AikinInstaller;
 using DorneRix.Aikin.CommonOperationsAndControls;
 using Microsoft.Win32;
 using System.Collections.Generic;
@@ -37,7 +36,6 @@ namespace DorneRix.Aikin.AikinInstaller
                 bool emailCacheRebuild = false;
                 bool hasDB = false;
                 bool runMSI = true;
-                string userName = String.Empty;
                 char[] separators = { '=' };
 
                 Version DBVersion = new Version();
@@ -48,7 +46,6 @@ namespace DorneRix.Aikin.AikinInstaller
                 // and that throw ends setup through the outer catch.
                 Version productVersion = new Version(ProductVersion);
 
-                string sysDrive = Environment.GetEnvironmentVariable("SystemDrive");
                 string myDocuments = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 string akinDataPath = myDocuments + "\\" + AkinDataDirName;
 
@@ -62,7 +59,6 @@ namespace DorneRix.Aikin.AikinInstaller
                     {
                         FileStream binFile = null;
                         BinaryReader binRdr = null;
-                        userName = string.Empty;
                         string dbVersionString = string.Empty;
 
                         try
@@ -562,8 +558,7 @@ namespace DorneRix.Aikin.AikinInstaller
                 // The busy form is closed first so that it does not stay up behind the error
                 // message.
                 ProductInstallController.Instance.CloseBusyWithOperationForm();
-                String detailMsg = e.Message;
-                new UserMessage(Strings.SetupErrorTitle, Strings.GenericErrorMessage + " Detailed Message: " + detailMsg + "Stack Trace: " + e.StackTrace);
+                new UserMessage(Strings.SetupErrorTitle, Strings.GenericErrorMessage + " Detailed Message: " + e.Message + "Stack Trace: " + e.StackTrace);
             }
         }
 
@@ -648,7 +643,6 @@ namespace DorneRix.Aikin.AikinInstaller
             string workingDir = Directory.GetCurrentDirectory() + "\\";
             string sysDrive = Environment.GetEnvironmentVariable("SystemDrive");
             string actualMsiPath = sysDrive + "\\Windows\\System32\\msiexec.exe";
-            string msiLog = String.Empty;
 
             if (File.Exists(actualMsiPath))
             {

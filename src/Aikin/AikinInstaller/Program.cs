@@ -13,7 +13,7 @@ namespace DorneRix.Aikin.AikinInstaller
 			Application.SetCompatibleTextRenderingDefault(false);
 			// All setup runs inside this constructor. No message loop follows, so the program ends
 			// when the constructor returns.
-			InstallerContext context = new InstallerContext();
+			new InstallerContext();
 		}
 	}
 }
